@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Builds the shop tab registry and shows the tabs and buttons that fit the screen the shop was
+/// opened from.
+/// </summary>
+public class ShopControllerNew : MonoBehaviour
+{
+	public ShopHeaderButtons shopButtons;
+
+	public Shop[] shops;
+
+	private Shop currentShop;
+
+	public HealthPotionShop healthPotionShop;
+
+	public Action<ShopItemNew> setItemAction;
+
+	public GameObject[] DownPanelButtons;
+
+	public GameObject[] GamePanelButtons;
+
+	public GameObject BuyHealthPotionButton;
+
+	public Dictionary<ShopType, Shop> shopsDictionary = new Dictionary<ShopType, Shop>();
+
+	private void Awake()
+	{
+		if (shops.Length > 0)
+		{
+			for (int i = 0; i < shops.Length; i++)
+			{
+				shops[i].Init();
+				// Duplicate shopType values throw here, and Dictionary.Add stops the loop for the
+				// remaining shops.
+				shopsDictionary.Add(shops[i].shopType, shops[i]);
+			}
+		}
+		if ((bool)healthPotionShop)
+		{
+			healthPotionShop.Init();
+		}
+		if ((bool)shopButtons)
+		{
+			shopButtons.setShopAction += new Action<ShopType>(SetCurrentShop);
+		}
+	}
+
+	public void OpenShop()
+	{
+		bool flag = false;
+		int num = shopButtons.buttons.Length;
+		if ((bool)MenuManager.Instance)
+		{
+			// True when the shop was entered from gameplay.
+			flag = (MenuManager.Instance.prevState == MenuState.Game);
+			for (int i = 0; i < num; i++)
+			{
+				ShopPanelMode panelMode = shopsDictionary[shopButtons.buttons[i].shopType].panelMode;
+				// Hides OnlyGame tabs when opened from the menu and OnlyMenu tabs when opened from
+				// the game; every tab needs a registered shop or the lookup throws.
+				bool active = (panelMode == ShopPanelMode.OnlyGame && !flag) || (panelMode == ShopPanelMode.OnlyMenu && flag);
+				shopButtons.buttons[i].gameObject.SetActive(!active);
+			}
+		}
+		for (int j = 0; j < GamePanelButtons.Length; j++)
+		{
+			GamePanelButtons[j].SetActive(flag);
+		}
+		for (int k = 0; k < DownPanelButtons.Length; k++)
+		{
+			DownPanelButtons[k].SetActive(!flag);
+		}
+		if ((bool)shopButtons && num > 0)
+		{
+			// Always selects the first tab on open, even if that tab was just hidden.
+			shopButtons.buttons[0].SetSpriteOn();
+			SetCurrentShop(shopButtons.buttons[0].shopType);
+		}
+		if ((bool)BuyHealthPotionButton)
+		{
+			BuyHealthPotionButton.SetActive(healthPotionShop != null);
+		}
+		if ((bool)healthPotionShop)
+		{
+			healthPotionShop.OpenShop();
+		}
+	}
+
+	private void SetCurrentShop(ShopType type)
+	{
+		if (shopsDictionary.Count > 0)
+		{
+			currentShop = shopsDictionary[type];
+			currentShop.OpenShop();
+			// Only the chosen shop stays open; all others are closed.
+			foreach (Shop value in shopsDictionary.Values)
+			{
+				if (value.shopType != type)
+				{
+					value.CloseShop();
+				}
+			}
+		}
+	}
+
+	private void Start()
+	{
+		if ((bool)MenuManager.Instance)
+		{
+			MenuManager.Instance.openShopAction += new Action(OpenShop);
+		}
+	}
+}
