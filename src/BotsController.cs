@@ -173,6 +173,7 @@ public class BotsController : MonoBehaviour
         if (MenuManager.Instance)
         {
             MenuManager.Instance.startGameAction += StartWorking;
+            MenuManager.Instance.continueGameAction += StartWorking;
             MenuManager.Instance.stopGameAction += StopWorking;
         }
     }

@@ -22,4 +22,10 @@ public class SaveCell : ScriptableObject
 	public int			HEALTH_POTIONS;			// КОЛ-ВО ЗЕЛИЙ
 	public WeaponData[]	WEAPONS;				// ОРУЖИЯ ['УРОВЕНЬ', 'НАДО ВКЛЮЧИТЬ?']
 	public TotemData[]	TOTEMS;					// ТОТЕМЫ
+	/// <summary>
+	/// Skin states by skin key: 0 not bought, 1 bought, 2 selected.
+	/// </summary>
+	public int			WARRIOR;
+	public int			VIKING;
+	public int			SAMURAI;
 }

@@ -16,7 +16,7 @@ public class ShopControllerNew : MonoBehaviour
 
 	public HealthPotionShop healthPotionShop;
 
-	public Action<ShopItemNew> setItemAction;
+	public Action<ShopItemPanel> setItemAction;
 
 	public GameObject[] DownPanelButtons;
 

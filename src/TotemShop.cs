@@ -37,6 +37,7 @@ public class TotemShop : Shop {
                         amount = SaveManager.Instance.saveCell.TOTEMS [id].time / SaveManager.Instance.saveCell.TOTEMS [id].maxTime;
                     }
                     Totems[i].InitTotem (isActive);
+                    Totems[i].buyTotemAction += BuyTotem;
                     Totems[i].SetAmount (amount);
                 }
             }

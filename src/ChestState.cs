@@ -1,0 +1,7 @@
+public enum ChestState
+{
+    CLOSE,
+    OPENS,
+    FULL,
+    EMPTY
+}

@@ -1,0 +1,5 @@
+public enum PrizeType
+{
+    GOLD,
+    HEALTH_POTION
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Shop tabs, one per Shop in ShopControllerNew.
+/// </summary>
+public enum ShopType
+{
+    CHARACTERISTICS,
+    WEAPON,
+    SKINS,
+    TOTEMS
+}

@@ -1,0 +1,8 @@
+public enum SoundType
+{
+    MONEY,
+    CHEST,
+    DEATH,
+    LITTLE_HEALTH,
+    LITTLE_ENDURANCE
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Sounds
+{
+    public SoundType type;
+    public AudioClip clip;
+}
