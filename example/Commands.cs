@@ -42,7 +42,11 @@ public static class Commands
                 case "list": List(rest); break;
                 default: throw new ArgumentException("unknown command " + words[0]);
             }
-            Engine.Frame();
+            // A scene loaded at the end of the frame starts in the next one.
+            if (Engine.Frame())
+            {
+                Engine.Frame();
+            }
         }
         catch (Exception e)
         {
@@ -195,11 +199,11 @@ public static class Commands
             EnemyBot bot = o.GetComponent<EnemyBot>();
             if (character != null)
             {
-                line += " health " + character.currentHealth + "/" + character.maxHealth;
+                line += " health " + character.currentHealth.ToString("0.##") + "/" + character.maxHealth;
             }
             if (bot != null)
             {
-                line += " health " + bot.currentHealth + "/" + bot.maxHealth;
+                line += " health " + bot.currentHealth.ToString("0.##") + "/" + bot.maxHealth;
             }
             Console.WriteLine(line);
         }

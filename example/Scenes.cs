@@ -307,8 +307,8 @@ public static class Scenes
         {
             TotemItem item = Add<TotemItem>(t.TotemName + "Timer", g);
             item.TotemName = t.TotemName;
-            item.BoostSlider = Fill("BoosterFill", item.transform);
-            item.BoostText = Label("BoosterSeconds", item.transform);
+            item.BoostSlider = Fill(t.TotemName + "Fill", item.transform);
+            item.BoostText = Label(t.TotemName + "Seconds", item.transform);
             return item;
         }).ToArray();
         AdditionalControls controls = Add<AdditionalControls>("MoveControls", g);
@@ -398,7 +398,7 @@ public static class Scenes
 
         // Prizes, chests and the arena.
         GameObject goldPrize = Node("GoldPrize", prefabs.transform);
-        goldPrize.AddComponent<Bonus>().SetValue(10);
+        goldPrize.AddComponent<Bonus>();
         Box(goldPrize);
         GameObject potionPrize = Node("PotionPrize", prefabs.transform);
         potionPrize.AddComponent<Bonus>().prizeType = PrizeType.HEALTH_POTION;

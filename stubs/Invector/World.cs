@@ -13,7 +13,7 @@ namespace Invector
         public static vGameController instance;
         public vThirdPersonController currentController;
         public Transform spawnPoint;
-        public float respawnTimer = 4f;
+        public float respawnTimer = 1f;
         public UnityEvent OnReloadGame = new UnityEvent();
 
         void Awake()

@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> toDestroy = new List<Object>();
-        static readonly List<KeyValuePair<float, Object>> timedDestroy = new List<KeyValuePair<float, Object>>();
+        static readonly List<KeyValuePair<double, Object>> timedDestroy = new List<KeyValuePair<double, Object>>();
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static float fixedAccumulator;
@@ -118,7 +118,7 @@ namespace UnityEngine
         internal static void Destroy(Object obj, float t)
         {
             if (obj == null) return;
-            if (t > 0) timedDestroy.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
+            if (t > 0) timedDestroy.Add(new KeyValuePair<double, Object>(Time.exact + t, obj));
             else toDestroy.Add(obj);
         }
 
@@ -152,12 +152,12 @@ namespace UnityEngine
             if (c is MonoBehaviour mb) behaviours.Remove(mb);
         }
 
-        /// <summary>Plays one frame of FrameTime seconds, scaled by Time.timeScale.</summary>
-        public static void Frame()
+        /// <summary>Plays one frame of FrameTime seconds, scaled by Time.timeScale; true when it loaded a scene.</summary>
+        public static bool Frame()
         {
             Time.unscaled += FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.exact += (double)FrameTime * Time.timeScale;
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (!mb.started && mb.awoken && !mb.destroyed && mb.enabled && mb.go.activeInHierarchy)
@@ -176,7 +176,7 @@ namespace UnityEngine
             Run("Update");
             Resume(c => !c.waitFixed);
             Run("LateUpdate");
-            EndOfFrame();
+            return EndOfFrame();
         }
 
         static void Run(string name)
@@ -190,18 +190,18 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (c.done || !which(c)) continue;
-                if (c.waitUntil > Time.time + 1e-5f) continue;
+                if (c.waitUntil > Time.exact + 1e-6) continue;
                 if (c.waitFor != null && !c.waitFor.done) continue;
                 c.Step();
             }
             coroutines.RemoveAll(c => c.done);
         }
 
-        static void EndOfFrame()
+        static bool EndOfFrame()
         {
-            foreach (KeyValuePair<float, Object> p in timedDestroy.ToArray())
+            foreach (KeyValuePair<double, Object> p in timedDestroy.ToArray())
             {
-                if (p.Key <= Time.time + 1e-5f)
+                if (p.Key <= Time.exact + 1e-6)
                 {
                     timedDestroy.Remove(p);
                     toDestroy.Add(p.Value);
@@ -221,7 +221,9 @@ namespace UnityEngine
                     if (!go.destroyed && go.tr.parent == null && !go.keep) DestroyNow(go);
                 activeScene = index;
                 if (scenes.TryGetValue(index, out Action builder)) builder();
+                return true;
             }
+            return false;
         }
 
         /// <summary>Plays frames for the given seconds of unscaled time.</summary>
@@ -243,7 +245,8 @@ namespace UnityEngine
             pendingScene = -1;
             activeScene = 0;
             fixedAccumulator = 0;
-            Time.time = Time.unscaled = Time.deltaTime = 0;
+            Time.exact = Time.unscaled = 0;
+            Time.deltaTime = 0;
             Time.timeScale = 1;
             PlayerPrefs.Reload();
         }
@@ -264,7 +267,7 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done, waitFixed;
-        internal float waitUntil;
+        internal double waitUntil;
         internal Coroutine waitFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -286,7 +289,7 @@ namespace UnityEngine
                 if (done) return;
                 if (!more) { stack.Pop(); continue; }
                 object current = stack.Peek().Current;
-                if (current is WaitForSeconds w) waitUntil = Time.time + w.seconds;
+                if (current is WaitForSeconds w) waitUntil = Time.exact + w.seconds;
                 else if (current is WaitForFixedUpdate) waitFixed = true;
                 else if (current is Coroutine c) waitFor = c;
                 else if (current is IEnumerator e) { stack.Push(e); continue; }
@@ -298,11 +301,11 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static float unscaled;
+        internal static double unscaled, exact;
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime { get { return Engine.FrameTime; } }
-        public static float time { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaled; } }
+        public static float time { get { return (float)exact; } }
+        public static float realtimeSinceStartup { get { return (float)unscaled; } }
     }
 }

@@ -101,12 +101,18 @@ namespace UnityEngine
 
         internal static string ToJson(object obj, bool pretty)
         {
-            return ToNode(obj).ToJsonString(new JsonSerializerOptions { WriteIndented = pretty });
+            return Fields(obj).ToJsonString(new JsonSerializerOptions { WriteIndented = pretty });
         }
 
-        static JsonNode ToNode(object value, Type type = null)
+        static JsonObject Fields(object value)
         {
-            type = type ?? value.GetType();
+            JsonObject o = new JsonObject();
+            foreach (FieldInfo f in Fields(value.GetType())) o[f.Name] = ToNode(f.GetValue(value), f.FieldType);
+            return o;
+        }
+
+        static JsonNode ToNode(object value, Type type)
+        {
             Type e = Element(type);
             if (e != null)
             {
@@ -119,10 +125,7 @@ namespace UnityEngine
             if (type == typeof(bool)) return JsonValue.Create((bool)value);
             if (type.IsPrimitive) return JsonValue.Create(Convert.ToDouble(value));
             if (typeof(Object).IsAssignableFrom(type)) return new JsonObject { ["instanceID"] = 0 };
-            JsonObject o = new JsonObject();
-            if (value == null) value = Activator.CreateInstance(type, true);
-            foreach (FieldInfo f in Fields(type)) o[f.Name] = ToNode(f.GetValue(value), f.FieldType);
-            return o;
+            return Fields(value ?? Activator.CreateInstance(type, true));
         }
 
         internal static void Overwrite(JsonObject json, object target)
