@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Invector.CharacterController;
 using UnityEngine;
 using Xunit;
 
@@ -62,6 +63,31 @@ public abstract class Play : IDisposable
     protected static T Find<T>(string name) where T : Component
     {
         return Engine.Objects.Where(o => o.name == name).Select(o => o.GetComponent<T>()).First(c => c != null);
+    }
+
+    protected static T[] All<T>()
+    {
+        return Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray();
+    }
+
+    protected static GameObject[] Active(string name)
+    {
+        return Engine.Objects.Where(o => o.name == name && o.activeInHierarchy).ToArray();
+    }
+
+    protected static string TextOf(string name)
+    {
+        return Active(name).Single().GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    protected static vThirdPersonController Hero
+    {
+        get { return vThirdPersonController.instance; }
+    }
+
+    protected static SaveCell Saved
+    {
+        get { return SaveManager.Instance.saveCell; }
     }
 
     public void Dispose()
