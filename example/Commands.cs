@@ -68,14 +68,22 @@ public static class Commands
         return vThirdPersonController.instance;
     }
 
+    static bool IsDead(GameObject o)
+    {
+        vCharacter character = o.GetComponent<vCharacter>();
+        EnemyBot bot = o.GetComponent<EnemyBot>();
+        return (character != null && character.isDead) || (bot != null && bot.isDead);
+    }
+
     /// <summary>
-    /// The active object of that name, the nearest to the hero when there are several.
+    /// The active object of that name; of several, the living before the dead, then the nearest to
+    /// the hero.
     /// </summary>
     static GameObject Find(string name)
     {
         Vector3 hero = vThirdPersonController.instance ? vThirdPersonController.instance.transform.position : Vector3.zero;
         GameObject found = Engine.Objects.Where(o => o.name == name && o.activeInHierarchy)
-            .OrderBy(o => (o.transform.position - hero).sqrMagnitude).FirstOrDefault();
+            .OrderBy(IsDead).ThenBy(o => (o.transform.position - hero).sqrMagnitude).FirstOrDefault();
         if (found == null)
         {
             throw new ArgumentException("no object " + name);
