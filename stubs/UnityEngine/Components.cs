@@ -10,8 +10,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
-
         public static void LogException(Exception e) { Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message); }
     }
 
