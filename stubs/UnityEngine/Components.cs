@@ -13,7 +13,7 @@ namespace UnityEngine
         public static void LogException(Exception e) { Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message); }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -167,7 +167,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+    public enum RigidbodyConstraints { None }
 
     public class Rigidbody : Component
     {
@@ -207,7 +207,6 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        readonly List<string> queue = new List<string>();
         string playing;
 
         public AnimationState this[string name]
@@ -221,16 +220,12 @@ namespace UnityEngine
 
         public bool IsPlaying(string name) { return playing != null && playing == name; }
 
-        public void CrossFade(string animation, float fadeLength)
-        {
-            queue.Clear();
-            playing = animation;
-        }
+        public void CrossFade(string animation, float fadeLength) { playing = animation; }
 
+        /// <summary>Clips have no length here, so a queued clip plays only when nothing else does.</summary>
         public void CrossFadeQueued(string animation, float fadeLength)
         {
             if (playing == null) playing = animation;
-            else queue.Add(animation);
         }
     }
 
@@ -267,7 +262,7 @@ namespace UnityEngine
         public int width, height;
     }
 
-    public enum RenderTextureFormat { ARGB32, Depth, Default }
+    public enum RenderTextureFormat { ARGB32 }
 
     public class RenderTexture : Texture
     {
