@@ -3,7 +3,6 @@
 // (LANRIDORCheatGUI), text localisation (LANRIDORTextLocalizator) and dialogs (GBNAPI.Dialogs).
 // Ads only print their placement; nothing here is a purchase.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -13,16 +12,10 @@ public static class GBNHZinit
     /// <summary>Setting: the balance file StreamingAssets/ID.json that the sheets are read from.</summary>
     public static string CloudBalanceId = "balance";
 
-    static readonly List<Action<bool>> listeners = new List<Action<bool>>();
+    /// <summary>The stand-in has nothing to load, so each listener is told "loaded" at once and not kept.</summary>
+    public static void AddOnLoadListener(Action<bool> listener) { listener(true); }
 
-    /// <summary>The stand-in has nothing to load, so each listener is told "loaded" at once.</summary>
-    public static void AddOnLoadListener(Action<bool> listener)
-    {
-        listeners.Add(listener);
-        listener(true);
-    }
-
-    public static void RemoveOnLoadListener(Action<bool> listener) { listeners.Remove(listener); }
+    public static void RemoveOnLoadListener(Action<bool> listener) { }
 
     public static float GetDelay(string key)
     {
