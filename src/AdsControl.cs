@@ -101,13 +101,14 @@ public class AdsControl : MonoBehaviour
             if (MenuManager.Instance.state == MenuState.Game || MenuManager.Instance.state == MenuState.Pause)
             {
                 // While damage blocks the ad, timer keeps going below zero, and the ad shows on
-                // the first tick after the 10 seconds pass.
+                // the first tick after the 10 seconds pass. Without the damage condition the ad
+                // shows as soon as the timer runs out.
                 timer -= 1;
-                if (useLastDamageAds && timer <= 0)
+                if (timer <= 0)
                 {
                     var currentTime = Time.realtimeSinceStartup;
                     // Damage at 100 s means no ad before 110 s.
-                    if (lastDamage + 10 < currentTime)
+                    if (!useLastDamageAds || lastDamage + 10 < currentTime)
                     {
                         timer = adsTimer;
 

@@ -107,17 +107,17 @@ public class AnimationsHelper : MonoBehaviour
     void ApplyAction(string _name)
     {
         // Only the first action with a matching name runs. Its events fire even when its animation
-        // is only queued.
+        // is only queued, after PlayAnimation has given targetless events the Animation's object.
         for (int i = 0; i < actions.Length; i++)
         {
             if (actions[i].name == _name)
             {
-                actions[i].Act();
-
                 if (PlayAnimation(actions[i]))
                 {
                     currentAction = actions[i];
                 }
+
+                actions[i].Act();
 
                 break;
             }

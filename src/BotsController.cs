@@ -249,7 +249,7 @@ public class BotsController : MonoBehaviour
         {
             for (i = 0; i < count; i++)
             {
-                Destroy(mobsList[i].gameObject);
+                if (mobsList[i] != null) Destroy(mobsList[i].gameObject);
             }
             mobsList.Clear();
         }
@@ -259,7 +259,7 @@ public class BotsController : MonoBehaviour
         {
             for (int i2 = 0; i2 < count2; i2++)
             {
-                Destroy(mobsList2[i2].gameObject);
+                if (mobsList2[i2] != null) Destroy(mobsList2[i2].gameObject);
             }
             mobsList2.Clear();
         }
@@ -363,7 +363,9 @@ public class BotsController : MonoBehaviour
                 // is blocked stays empty until the next pass.
                 for (i = aliveMobs + aliveMobs2; i < maxBotsNumber; i++)
                 {
-                    // With no waypoint inside the ring, boss points act as fallback spawn spots.
+                    // With no waypoint inside the ring, boss points act as fallback spawn spots;
+                    // with neither, nothing spawns this pass.
+                    if (nearestPoints.Count == 0 && (bossesPoints == null || bossesPoints.Count == 0)) break;
                     Transform pointTransform = nearestPoints.Count != 0 ? nearestPoints.RandomItem() : bossesPoints.RandomItem();
 
                     bool canInstantiate = false;
@@ -551,7 +553,7 @@ public class BotsController : MonoBehaviour
 
                                         bossNameUI = transform.GetComponentInChildren<BossNameUI>(true);
 
-                                        if (gameInterface)
+                                        if (questController)
                                         {
                                             if (bossNameUI)
                                             {

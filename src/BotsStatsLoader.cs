@@ -57,6 +57,13 @@ public class BotsStatsLoader : MonoBehaviour
 
     void Awake()
     {
+        // A loader that comes back with its scene leaves the one kept from the first load.
+        if (_instance != null && _instance != this)
+        {
+            Destroy(this);
+            return;
+        }
+        _instance = this;
         // The sheets are read in Awake, so the tables are filled before the other scripts' Start
         // and game-start handlers run.
         Init();
@@ -97,15 +104,19 @@ public class BotsStatsLoader : MonoBehaviour
         if (spawnStatsSheetName.Trim().Length > 0)
         {
             // Only the first row of the spawn settings sheet is used.
-            spawnStats = LANRIDORCloud.ReadSheet<AddStatsCloudData>(GBNHZinit.CloudBalanceId,
-            spawnStatsSheetName)[0];
+            AddStatsCloudData[] addStats = LANRIDORCloud.ReadSheet<AddStatsCloudData>(GBNHZinit.CloudBalanceId,
+            spawnStatsSheetName);
+            if (addStats != null && addStats.Length > 0)
+            {
+                spawnStats = addStats[0];
+            }
         }
 
         if (bossNamesSheetName.Trim().Length > 0)
         {
             BossNamesCloudData[] bossNamesCloud = LANRIDORCloud.ReadSheet<BossNamesCloudData>(GBNHZinit.CloudBalanceId,
             bossNamesSheetName);
-            if (bossNamesCloud.Length > 0)
+            if (bossNamesCloud != null && bossNamesCloud.Length > 0)
             {
                 for (int i = 0; i < bossNamesCloud.Length; i++)
                 {

@@ -139,9 +139,7 @@ public class CharacteristicsShop : Shop
 			string text = AbilityShopItems[k].abilityTypeName.Replace(" ", "_").Replace("-", "_").Trim();
 			if (charaDict.ContainsKey(text))
 			{
-				// The check uses the normalised name but the lookup uses the raw name, so both
-				// must be equal for it to succeed.
-				AbilityShopItems[k].SetAbility(charaDict[AbilityShopItems[k].abilityTypeName].prices, charaDict[AbilityShopItems[k].abilityTypeName].level);
+				AbilityShopItems[k].SetAbility(charaDict[text].prices, charaDict[text].level);
 				AbilityShopItems[k].UpgradeEvent += new Action<UpgradableAbility>(CheckUpgrade);
 			}
 		}

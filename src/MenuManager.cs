@@ -162,6 +162,7 @@ public class MenuManager : MonoBehaviour
 
 	private void OnDestroy()
 	{
+		LANRIDORCheatGUI.OnClearPrefs -= new Action(CleanAndRestart);
 	}
 
 	public void OpenShopFromGame()

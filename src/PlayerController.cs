@@ -220,7 +220,7 @@ public class PlayerController : MonoBehaviour
     {
         yield return yiPause;
 
-        if (gameInterface.LosePanel)
+        if (gameInterface != null && gameInterface.LosePanel)
             gameInterface.LosePanel.SetLosePanel(
                 SaveManager.Instance.saveCell.HEALTH_POTIONS, MoneyController.Instance.Money);
 
@@ -315,7 +315,7 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     void SetWeaponAndStats(int newWeaponID)
     {
-        if (weaponShop.GetWeaponStats(newWeaponID, ref tempDamages, ref tempEndurance))
+        if (weaponShop != null && weaponShop.GetWeaponStats(newWeaponID, ref tempDamages, ref tempEndurance))
         {
             float curDamageBonus = 0;
             if (characteristicsShop != null && SaveManager.Instance != null && characteristicsShop.charaDict.ContainsKey("DAMAGE"))
@@ -352,8 +352,8 @@ public class PlayerController : MonoBehaviour
             yield return yiCheck;
 
             // A missing or dead hero is swapped for the game controller's current one, which
-            // covers hero changes and respawns.
-            if (personController == null || personController.isDead)
+            // covers hero changes and respawns, once a game controller exists.
+            if ((personController == null || personController.isDead) && gameController != null)
                 personController = gameController.currentController;
 
             if (personController != null)

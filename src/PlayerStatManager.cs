@@ -138,6 +138,8 @@ public class PlayerStatManager : MonoBehaviour
     {
         if (playerMeleeManager != null)
         {
+            weapons.Clear();
+
             if (playerMeleeManager.rightWeapon != null && CheckMeleeType(playerMeleeManager.rightWeapon.meleeType))
             {
                 weapons.Add(playerMeleeManager.rightWeapon);

@@ -42,6 +42,12 @@ public class SettingsManager : MonoBehaviour
 
     void Awake()
     {
+        // A bare instance made by Instance has no sliders to load or listen to.
+        if (soundSlider == null || musicSlider == null)
+        {
+            return;
+        }
+
         LoadPlayerPrefs();
 
         // Both sliders use one handler, which saves both volumes and refreshes both buttons.

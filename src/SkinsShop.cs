@@ -118,8 +118,10 @@ public class SkinsShop : Shop {
 		if (MoneyController.Instance != null && skinsDictionary.ContainsKey(itemName)) {
             if (skinsDictionary [itemName].isBought==true) {
                 // Unequips the previous skin's card by mapping its key back to its display name;
-                // this needs currentSkinName to hold a valid key.
-                shopItemsDictionary [skinsDictionary[currentSkinName].name].SetChanged (false);
+                // with no skin equipped there is none to unequip.
+                if (skinsDictionary.ContainsKey(currentSkinName)) {
+                    shopItemsDictionary [skinsDictionary[currentSkinName].name].SetChanged (false);
+                }
                 SetNewSkin (itemName);
                 itemPanel.SetChanged (true);
             }
@@ -128,7 +130,9 @@ public class SkinsShop : Shop {
                 // false.
                 if (MoneyController.Instance.BuyItem(skinsDictionary[itemName].price)) {
                     skinsDictionary [itemName].isBought = true;
-                    shopItemsDictionary [skinsDictionary[currentSkinName].name].SetChanged (false);
+                    if (skinsDictionary.ContainsKey(currentSkinName)) {
+                        shopItemsDictionary [skinsDictionary[currentSkinName].name].SetChanged (false);
+                    }
                     SetNewSkin (itemName);
                     itemPanel.SetChanged (true);
                     if (LANRIDORFlurry.Instance != null)

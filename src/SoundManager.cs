@@ -138,6 +138,10 @@ public class SoundManager : MonoBehaviour
                 source.volume = soundVolume;
             }
         }
+        if (playerOneShotSoundSource)
+        {
+            playerOneShotSoundSource.volume = soundVolume;
+        }
     }
 
     void SaveMusic(float volume)
@@ -152,8 +156,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlaySound(SoundType type)
     {
-        // The clip plays on every source that is idle at the moment, and not only on the first
-        // one.
+        // The clip plays on the first source that is idle at the moment.
         if (soundSources.Length>0 && soundDictionary.ContainsKey(type))
         {
             clip = soundDictionary[type];
@@ -164,6 +167,7 @@ public class SoundManager : MonoBehaviour
                     if (!source.isPlaying)
                     {
                         source.PlayOneShot(clip);
+                        break;
                     }
                 }
             }

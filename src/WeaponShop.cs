@@ -41,10 +41,13 @@ public class WeaponShop : Shop {
                 float maxAttack = 0f;
                 float maxMobility = 0f;
                 int i = 0;
-                // A save with no weapon slots gets one per sheet row; an existing shorter array
-                // would fail indexing when the sheet grows.
+                // A save with no weapon slots gets one per sheet row; a shorter saved array grows
+                // with unbought slots when the sheet grows.
                 if (SaveManager.Instance.saveCell.WEAPONS == null || SaveManager.Instance.saveCell.WEAPONS.Length == 0) {
                     SaveManager.Instance.SetWeapons (weaponsList.Length);
+                }
+                else if (SaveManager.Instance.saveCell.WEAPONS.Length < weaponsList.Length) {
+                    Array.Resize(ref SaveManager.Instance.saveCell.WEAPONS, weaponsList.Length);
                 }
                 foreach (WeaponsCloudData weapon in weaponsList) {
                     this.weaponsDictionary.Add(i, weapon);

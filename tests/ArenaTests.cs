@@ -58,6 +58,17 @@ public class ArenaTests : Play
     }
 
     [Fact]
+    public void BossNamesAreReadWithoutASpawnSettingsSheet()
+    {
+        BotsStatsLoader loader = BotsStatsLoader.Instance;
+        loader.mobSheetName = loader.bossesSheetName = "";
+        loader.spawnStatsSheetName = "missing";
+        loader.bossesNames.Clear();
+        loader.Init();
+        Assert.Contains("Grim Troll", loader.bossesNames);
+    }
+
+    [Fact]
     public void NextBossWaitsTheCooldownAndComesOnceTheChanceHasFallen()
     {
         Run("click Play", "click Start", "wait 0.5");

@@ -19,6 +19,12 @@ public class HelperTests : Play
         Assert.Equal("open", legacy.currentAction.name);
         Assert.True(legacy.animation.IsPlaying("open"));
         Assert.Equal(2f, legacy.animation["open"].speed);
+        CharacterAction shake = new CharacterAction { name = "shake", animationName = "shake", interrupt = true,
+            events = new[] { new CharacterAction.AnimationEvent { functionName = "Shake" } } };
+        legacy.actions = new[] { legacy.actions[0], legacy.actions[1], shake };
+        legacy.SetTrigger("shake");
+        Assert.Equal(legacy.animation.gameObject, shake.events[0].go);
+        Assert.True(legacy.animation.IsPlaying("shake"));
     }
 
     [Fact]

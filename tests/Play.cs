@@ -44,7 +44,7 @@ public abstract class Play : IDisposable
         });
     }
 
-    static string Run(Action play)
+    protected static string Run(Action play)
     {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();

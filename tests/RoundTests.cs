@@ -72,6 +72,7 @@ public class RoundTests : Play
         Assert.Equal("battle_music", sound.musicSource.clip.name);
         Run("click Pause", "click MainMenu", "slide SoundSlider 0.3", "click MusicButton");
         Assert.Equal(0.3f, sound.soundSources[0].volume);
+        Assert.Equal(0.3f, sound.playerOneShotSoundSource.volume);
         Assert.Equal(0f, sound.musicSource.volume);
         Assert.Equal("music_off", Find<UnityEngine.UI.Image>("MusicButton").sprite.name);
         Restart();
@@ -79,6 +80,8 @@ public class RoundTests : Play
         Assert.Equal(0f, Find<UnityEngine.UI.Slider>("MusicSlider").value);
         Assert.Equal("music_off", Find<UnityEngine.UI.Image>("MusicButton").sprite.name);
         Assert.Equal("sound_on", Find<UnityEngine.UI.Image>("SoundButton").sprite.name);
+        Run("scene 2");
+        Assert.DoesNotContain("error", Run(() => Assert.NotNull(SettingsManager.Instance)));
     }
 
     [Fact]

@@ -89,6 +89,21 @@ public class ShopTests : Play
     }
 
     [Fact]
+    public void AnOlderSaveGrowsItsWeaponSlotsAndBuysASkinWithNoneSelected()
+    {
+        Saved.WEAPONS = Saved.WEAPONS.Take(2).ToArray();
+        Saved.WARRIOR = 0;
+        SaveManager.Instance.SaveData();
+        Restart();
+        Run("cheat money 600", "click Play", "click Hammer");
+        Assert.Equal("IN HAND", PriceOf("Hammer"));
+        Assert.Equal(2, Saved.WEAPONS[2].state);
+        Run("click SkinsTab", "click Viking");
+        Assert.Equal("SELECTED", PriceOf("Viking"));
+        Assert.Equal(2, Saved.VIKING);
+    }
+
+    [Fact]
     public void BoostersNeedTheInternetTheRewardDoesNotAndTheirTimeRunsDownInTheGame()
     {
         Run("click Play", "click Start", "click ShopFromGame", "click BoostersTab", "net off");
