@@ -75,7 +75,7 @@ public class CharacteristicsShop : Shop
 
 	public override void Init()
 	{
-		CharacteristicsCloudData[] array = LANRIDORCloud.ReadSheet<CharacteristicsCloudData>(GBNHZinit.CloudBalanceId, base.sheetName);
+		CharacteristicsCloudData[] array = LANRIDORCloud.ReadSheet<CharacteristicsCloudData>(GBNHZinit.CloudBalanceId, sheetName);
 		if (array != null && array.Length > 0)
 		{
 			for (int i = 0; i < array.Length; i++)
@@ -132,7 +132,7 @@ public class CharacteristicsShop : Shop
 		}
 		for (int k = 0; k < AbilityShopItems.Length; k++)
 		{
-			if (!(AbilityShopItems[k] != null))
+			if (AbilityShopItems[k] == null)
 			{
 				continue;
 			}
@@ -140,7 +140,7 @@ public class CharacteristicsShop : Shop
 			if (charaDict.ContainsKey(text))
 			{
 				AbilityShopItems[k].SetAbility(charaDict[text].prices, charaDict[text].level);
-				AbilityShopItems[k].UpgradeEvent += new Action<UpgradableAbility>(CheckUpgrade);
+				AbilityShopItems[k].UpgradeEvent += CheckUpgrade;
 			}
 		}
 	}
@@ -167,9 +167,9 @@ public class CharacteristicsShop : Shop
 					SaveManager.Instance.SetIntValueByName(ability.abilityTypeName, charaDict[ability.abilityTypeName].level);
 					SaveManager.Instance.SaveData();
 				}
-				if (base.ChangeItemNameAction != null)
+				if (ChangeItemNameAction != null)
 				{
-					base.ChangeItemNameAction(ability.abilityTypeName);
+					ChangeItemNameAction(ability.abilityTypeName);
 				}
 			}
 		}

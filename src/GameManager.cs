@@ -41,9 +41,9 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			if ((UnityEngine.Object)instance == (UnityEngine.Object)null)
+			if (instance == null)
 			{
-				instance = (UnityEngine.Object.FindObjectOfType(typeof(GameManager)) as GameManager);
+				instance = FindObjectOfType<GameManager>();
 			}
 			return instance;
 		}
@@ -71,10 +71,10 @@ public class GameManager : MonoBehaviour
 
 	private void SetMoneyEvents()
 	{
-		if ((bool)MoneyController.Instance)
+		if (MoneyController.Instance)
 		{
-			MoneyController.Instance.addMoneyEvent += new Action<int>(SetMoneyText);
-			MoneyController.Instance.noMoneyEvent += new Action(OpenNoMoneyPanel);
+			MoneyController.Instance.addMoneyEvent += SetMoneyText;
+			MoneyController.Instance.noMoneyEvent += OpenNoMoneyPanel;
 			// Adding zero pushes the current balance to the text fields right after subscribing.
 			MoneyController.Instance.AddMoney(0);
 		}
@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour
 
 	private void OpenNoMoneyPanel()
 	{
-		if ((bool)noMoneyPanel)
+		if (noMoneyPanel)
 		{
 			noMoneyPanel.SetActive(true);
 		}
@@ -108,7 +108,7 @@ public class GameManager : MonoBehaviour
 		{
 			openShopAction();
 		}
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Shop");
 		}
@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour
 	public void CloseShop()
 	{
 		SetGameState(MenuState.Game);
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Close Shop");
 		}
@@ -133,7 +133,7 @@ public class GameManager : MonoBehaviour
 		else
 		{
 			SetGameState(MenuState.Game);
-			if ((bool)LANRIDORFlurry.Instance)
+			if (LANRIDORFlurry.Instance)
 			{
 				LANRIDORFlurry.Instance.pSetEventStr("Tap Resume PW");
 			}
@@ -146,7 +146,7 @@ public class GameManager : MonoBehaviour
 
 	public void OpenMenu()
 	{
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Tap Main Menu PW");
 		}
@@ -156,7 +156,7 @@ public class GameManager : MonoBehaviour
 
 	public void RestartGame()
 	{
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Tap Restart PW");
 		}

@@ -23,14 +23,14 @@ public class HealthPotionShop : Shop
 
 	public override void Init()
 	{
-		cloudData = LANRIDORCloud.ReadSheet<AddStatsCloudData>(GBNHZinit.CloudBalanceId, base.sheetName);
+		cloudData = LANRIDORCloud.ReadSheet<AddStatsCloudData>(GBNHZinit.CloudBalanceId, sheetName);
 		if (cloudData != null && cloudData.Length > 0)
 		{
 			// Only the first sheet row is read; with no data the base price stays 1.
 			basePotionPrice = cloudData[0].health_potion_price;
 		}
 		healthPotionPrice = basePotionPrice;
-		if ((bool)BuyButton)
+		if (BuyButton)
 		{
 			BuyButton.onClick.AddListener(BuyHealthPotion);
 		}
@@ -38,7 +38,7 @@ public class HealthPotionShop : Shop
 
 	public override void OpenShop()
 	{
-		if ((bool)killsCounter)
+		if (killsCounter)
 		{
 			// Example: base 5 with 3 boss kills gives a price of 8.
 			healthPotionPrice = killsCounter.BossKills + basePotionPrice;
@@ -51,7 +51,7 @@ public class HealthPotionShop : Shop
 		// All three singletons must exist before any gold is taken.
 		if (MoneyController.Instance != null && SaveManager.Instance != null && BonusCounter.Instance != null && MoneyController.Instance.BuyItem(healthPotionPrice))
 		{
-			if ((bool)LANRIDORFlurry.Instance)
+			if (LANRIDORFlurry.Instance)
 			{
 				LANRIDORFlurry.Instance.pSetEventKeyVal("Buy booster", "HealthPotion");
 			}
@@ -63,11 +63,11 @@ public class HealthPotionShop : Shop
 	private void ViewStats()
 	{
 		// Reads the save manager without a null check, so it must exist when this runs.
-		if ((bool)PotionNumberText && SaveManager.Instance.saveCell != null)
+		if (PotionNumberText && SaveManager.Instance.saveCell != null)
 		{
 			PotionNumberText.text = SaveManager.Instance.saveCell.HEALTH_POTIONS.ToString();
 		}
-		if ((bool)PriceText)
+		if (PriceText)
 		{
 			PriceText.text = healthPotionPrice + " GOLD";
 		}

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -24,7 +23,7 @@ public class LicenseManager : MonoBehaviour
 		// Starts closed so the open button is visible and the panel hidden.
 		ViewLicense(false);
 		license = license.Trim();
-		if (license.Length > 0 && (bool)licenseText)
+		if (license.Length > 0 && licenseText)
 		{
 			licenseText.text = license;
 		}
@@ -32,10 +31,10 @@ public class LicenseManager : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)MenuManager.Instance)
+		if (MenuManager.Instance)
 		{
 			// Subscribes in Start rather than Awake so the menu singleton has registered.
-			MenuManager.Instance.openShopAction += new Action(CloseLicense);
+			MenuManager.Instance.openShopAction += CloseLicense;
 		}
 	}
 
@@ -47,11 +46,11 @@ public class LicenseManager : MonoBehaviour
 	public void ViewLicense(bool opened)
 	{
 		isOpen = opened;
-		if ((bool)OpenLicenseButton)
+		if (OpenLicenseButton)
 		{
 			OpenLicenseButton.gameObject.SetActive(!isOpen);
 		}
-		if ((bool)LicensePanel)
+		if (LicensePanel)
 		{
 			LicensePanel.SetActive(isOpen);
 		}

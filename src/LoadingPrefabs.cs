@@ -48,7 +48,7 @@ public class LoadingPrefabs : MonoBehaviour
                 {
                     break;
                 }
-                Transform t = ((GameObject)Instantiate(prefabs, points[i + j].position, points[i + j].rotation)).transform;
+                Transform t = Instantiate(prefabs, points[i + j].position, points[i + j].rotation).transform;
                 t.localScale = points[i + j].localScale;
                 // SetParent keeps the world pose, so the copy's world scale comes from the child's
                 // local scale under this object.

@@ -48,9 +48,9 @@ public class MenuManager : MonoBehaviour
 	{
 		get
 		{
-			if ((UnityEngine.Object)instance == (UnityEngine.Object)null)
+			if (instance == null)
 			{
-				instance = (UnityEngine.Object.FindObjectOfType(typeof(MenuManager)) as MenuManager);
+				instance = FindObjectOfType<MenuManager>();
 			}
 			return instance;
 		}
@@ -67,7 +67,7 @@ public class MenuManager : MonoBehaviour
 
 	public void SendMoreGames()
 	{
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			// Suffix marks where the tap came from: "PW" during pause or win/lose, "MM" otherwise.
 			LANRIDORFlurry.Instance.pSetEventStr("Tap More Games " + ((state != MenuState.Pause && state != MenuState.WinLose) ? "MM" : "PW"));
@@ -76,7 +76,7 @@ public class MenuManager : MonoBehaviour
 
 	public void SendRateGame()
 	{
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Tap Rate Game " + ((state != MenuState.Pause && state != MenuState.WinLose) ? "MM" : "PW"));
 		}
@@ -86,8 +86,8 @@ public class MenuManager : MonoBehaviour
 	{
 		instance = this;
 		SetMenuState(MenuState.FirstScreen);
-		LANRIDORCheatGUI.OnClearPrefs += new Action(CleanAndRestart);
-		if ((bool)loadingPanel)
+		LANRIDORCheatGUI.OnClearPrefs += CleanAndRestart;
+		if (loadingPanel)
 		{
 			loadingPanel.SetActive(false);
 		}
@@ -98,7 +98,7 @@ public class MenuManager : MonoBehaviour
 		Time.timeScale = 1f;
 		if (moneyText.Length > 0)
 		{
-			if ((bool)MoneyController.Instance)
+			if (MoneyController.Instance)
 			{
 				SetMoneyEvents();
 			}
@@ -125,12 +125,12 @@ public class MenuManager : MonoBehaviour
 		// Mutes the main camera's listener for the five-second loading panel; needs a main camera
 		// with an AudioListener.
 		Camera.main.GetComponent<AudioListener>().enabled = false;
-		if ((bool)loadingPanel)
+		if (loadingPanel)
 		{
 			loadingPanel.SetActive(true);
 		}
 		yield return yiLoading;
-		if ((bool)loadingPanel)
+		if (loadingPanel)
 		{
 			loadingPanel.SetActive(false);
 		}
@@ -139,8 +139,8 @@ public class MenuManager : MonoBehaviour
 
 	private void SetMoneyEvents()
 	{
-		MoneyController.Instance.addMoneyEvent += new Action<int>(SetMoneyText);
-		MoneyController.Instance.noMoneyEvent += new Action(OpenNoMoneyPanel);
+		MoneyController.Instance.addMoneyEvent += SetMoneyText;
+		MoneyController.Instance.noMoneyEvent += OpenNoMoneyPanel;
 		MoneyController.Instance.AddMoney(0);
 	}
 
@@ -154,7 +154,7 @@ public class MenuManager : MonoBehaviour
 
 	private void OpenNoMoneyPanel()
 	{
-		if ((bool)noMoneyPanel)
+		if (noMoneyPanel)
 		{
 			noMoneyPanel.SetActive(true);
 		}
@@ -162,7 +162,7 @@ public class MenuManager : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		LANRIDORCheatGUI.OnClearPrefs -= new Action(CleanAndRestart);
+		LANRIDORCheatGUI.OnClearPrefs -= CleanAndRestart;
 	}
 
 	public void OpenShopFromGame()
@@ -172,7 +172,7 @@ public class MenuManager : MonoBehaviour
 		{
 			openShopAction();
 		}
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Shop");
 		}
@@ -185,7 +185,7 @@ public class MenuManager : MonoBehaviour
 		{
 			openShopAction();
 		}
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			// Opening the shop from the main menu also counts as a play tap in analytics.
 			LANRIDORFlurry.Instance.pSetEventStr("Tap Play Game MM");
@@ -207,11 +207,11 @@ public class MenuManager : MonoBehaviour
 
 	private void SaveShopData()
 	{
-		if ((bool)SaveManager.Instance)
+		if (SaveManager.Instance)
 		{
 			SaveManager.Instance.SaveData();
 		}
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Close Shop");
 		}
@@ -247,12 +247,12 @@ public class MenuManager : MonoBehaviour
 
 	public void DeleteAllAndContinue()
 	{
-		if ((bool)BonusCounter.Instance)
+		if (BonusCounter.Instance)
 		{
 			// Zeroes potions and gold before continuing.
 			BonusCounter.Instance.SetBonusToZero(PrizeType.HEALTH_POTION);
 		}
-		if ((bool)MoneyController.Instance)
+		if (MoneyController.Instance)
 		{
 			MoneyController.Instance.ClearMoney();
 		}
@@ -261,7 +261,7 @@ public class MenuManager : MonoBehaviour
 
 	private void CleanAndRestart()
 	{
-		if ((bool)SaveManager.Instance)
+		if (SaveManager.Instance)
 		{
 			SaveManager.Instance.ClearData();
 		}
@@ -279,7 +279,7 @@ public class MenuManager : MonoBehaviour
 		else
 		{
 			SetMenuState(MenuState.Game);
-			if ((bool)LANRIDORFlurry.Instance)
+			if (LANRIDORFlurry.Instance)
 			{
 				LANRIDORFlurry.Instance.pSetEventStr("Tap Resume PW");
 			}
@@ -303,7 +303,7 @@ public class MenuManager : MonoBehaviour
 
 	public void OpenMenu()
 	{
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Tap Main Menu PW");
 		}
@@ -316,7 +316,7 @@ public class MenuManager : MonoBehaviour
 
 	public void RestartGame()
 	{
-		if ((bool)LANRIDORFlurry.Instance)
+		if (LANRIDORFlurry.Instance)
 		{
 			LANRIDORFlurry.Instance.pSetEventStr("Tap Restart PW");
 		}
@@ -374,11 +374,11 @@ public class MenuManager : MonoBehaviour
 
 	public void GetRewardFreeMoney()
 	{
-		if ((bool)MoneyController.Instance)
+		if (MoneyController.Instance)
 		{
 			// Reward amounts come from remote config keys and are truncated to int.
 			MoneyController.Instance.AddMoney((int)GBNHZinit.GetDelay("reward1"));
-			if ((bool)LANRIDORFlurry.Instance)
+			if (LANRIDORFlurry.Instance)
 			{
 				LANRIDORFlurry.Instance.pSetEventStr("Gold Earned Shop");
 			}
@@ -387,14 +387,14 @@ public class MenuManager : MonoBehaviour
 
 	public void GetRewardNoMoneyPanel()
 	{
-		if ((bool)MoneyController.Instance)
+		if (MoneyController.Instance)
 		{
 			MoneyController.Instance.AddMoney((int)GBNHZinit.GetDelay("reward2"));
-			if ((bool)noMoneyPanel)
+			if (noMoneyPanel)
 			{
 				noMoneyPanel.SetActive(false);
 			}
-			if ((bool)LANRIDORFlurry.Instance)
+			if (LANRIDORFlurry.Instance)
 			{
 				LANRIDORFlurry.Instance.pSetEventStr("Reward NoMoney Shop Earned");
 			}

@@ -33,11 +33,11 @@ public class MoneyController : MonoBehaviour
 	private void Awake()
 	{
 		Instance = this;
-		if ((bool)SaveManager.Instance)
+		if (SaveManager.Instance)
 		{
 			money = SaveManager.Instance.saveCell.MONEY;
 		}
-		LANRIDORCheatGUI.OnAddMoney += new Action<int>(AddMoney);
+		LANRIDORCheatGUI.OnAddMoney += AddMoney;
 	}
 
 	/// <summary>
@@ -51,7 +51,7 @@ public class MoneyController : MonoBehaviour
 		{
 			money = 0;
 		}
-		if ((bool)SaveManager.Instance)
+		if (SaveManager.Instance)
 		{
 			SaveManager.Instance.saveCell.MONEY = money;
 			SaveManager.Instance.SaveData();

@@ -30,7 +30,7 @@ public class Shop : MonoBehaviour
 
 	public virtual void OpenShop()
 	{
-		if ((bool)shopPanel)
+		if (shopPanel)
 		{
 			shopPanel.SetActive(true);
 		}
@@ -38,7 +38,7 @@ public class Shop : MonoBehaviour
 
 	public virtual void CloseShop()
 	{
-		if ((bool)shopPanel)
+		if (shopPanel)
 		{
 			shopPanel.SetActive(false);
 		}

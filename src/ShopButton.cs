@@ -27,7 +27,7 @@ public class ShopButton : MonoBehaviour
 		if (!isInitialized)
 		{
 			button = GetComponent<Button>();
-			if ((bool)button)
+			if (button)
 			{
 				buttonSprite = button.image;
 				button.onClick.AddListener(SetSpriteOn);
@@ -39,7 +39,7 @@ public class ShopButton : MonoBehaviour
 
 	public void SetSpriteOn()
 	{
-		if ((bool)buttonSprite && (bool)buttonOn)
+		if (buttonSprite && buttonOn)
 		{
 			buttonSprite.sprite = buttonOn;
 		}
@@ -51,7 +51,7 @@ public class ShopButton : MonoBehaviour
 
 	public void SwitchOff()
 	{
-		if ((bool)buttonSprite && (bool)buttonOff)
+		if (buttonSprite && buttonOff)
 		{
 			buttonSprite.sprite = buttonOff;
 		}

@@ -38,13 +38,13 @@ public class ShopControllerNew : MonoBehaviour
 				shopsDictionary.Add(shops[i].shopType, shops[i]);
 			}
 		}
-		if ((bool)healthPotionShop)
+		if (healthPotionShop)
 		{
 			healthPotionShop.Init();
 		}
-		if ((bool)shopButtons)
+		if (shopButtons)
 		{
-			shopButtons.setShopAction += new Action<ShopType>(SetCurrentShop);
+			shopButtons.setShopAction += SetCurrentShop;
 		}
 	}
 
@@ -52,7 +52,7 @@ public class ShopControllerNew : MonoBehaviour
 	{
 		bool flag = false;
 		int num = shopButtons.buttons.Length;
-		if ((bool)MenuManager.Instance)
+		if (MenuManager.Instance)
 		{
 			// True when the shop was entered from gameplay.
 			flag = (MenuManager.Instance.prevState == MenuState.Game);
@@ -73,17 +73,17 @@ public class ShopControllerNew : MonoBehaviour
 		{
 			DownPanelButtons[k].SetActive(!flag);
 		}
-		if ((bool)shopButtons && num > 0)
+		if (shopButtons && num > 0)
 		{
 			// Always selects the first tab on open, even if that tab was just hidden.
 			shopButtons.buttons[0].SetSpriteOn();
 			SetCurrentShop(shopButtons.buttons[0].shopType);
 		}
-		if ((bool)BuyHealthPotionButton)
+		if (BuyHealthPotionButton)
 		{
 			BuyHealthPotionButton.SetActive(healthPotionShop != null);
 		}
-		if ((bool)healthPotionShop)
+		if (healthPotionShop)
 		{
 			healthPotionShop.OpenShop();
 		}
@@ -108,9 +108,9 @@ public class ShopControllerNew : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)MenuManager.Instance)
+		if (MenuManager.Instance)
 		{
-			MenuManager.Instance.openShopAction += new Action(OpenShop);
+			MenuManager.Instance.openShopAction += OpenShop;
 		}
 	}
 }

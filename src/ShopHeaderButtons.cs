@@ -27,9 +27,9 @@ public class ShopHeaderButtons : MonoBehaviour
 				ShopButton[] array = buttons;
 				foreach (ShopButton shopButton in array)
 				{
-					if ((bool)shopButton)
+					if (shopButton)
 					{
-						shopButton.clickToButton += new Action<ShopButton>(SetButtons);
+						shopButton.clickToButton += SetButtons;
 					}
 				}
 			}
@@ -47,7 +47,7 @@ public class ShopHeaderButtons : MonoBehaviour
 			ShopButton[] array = buttons;
 			foreach (ShopButton shopButton in array)
 			{
-				if ((bool)shopButton && !shopButton.Equals(btn))
+				if (shopButton && !shopButton.Equals(btn))
 				{
 					shopButton.SwitchOff();
 				}
