@@ -532,26 +532,26 @@ public class BotsController : MonoBehaviour
                                 if (pointTransform != null)
                                 {
                                     // Only the first boss prefab is ever spawned.
-                                    Transform transform = Instantiate(bossesPrefabs[0], pointTransform.position,
+                                    Transform bossTransform = Instantiate(bossesPrefabs[0], pointTransform.position,
                                     pointTransform.rotation).transform;
-                                    if (transform != null)
+                                    if (bossTransform != null)
                                     {
                                         bossIsDeath = false;
 
                                         if (MinimapController.Instance)
                                         {
-                                            MinimapController.Instance.SetBossTransform(transform);
+                                            MinimapController.Instance.SetBossTransform(bossTransform);
                                         }
 
                                         // Only one of the two boss controllers is set, and the
                                         // bossIsDeath check depends on which one it is.
-                                        bossController = transform.GetComponent<v_AIController>();
+                                        bossController = bossTransform.GetComponent<v_AIController>();
                                         if (bossController == null)
                                         {
-                                            bossController2 = transform.GetComponent<EnemyBot>();
+                                            bossController2 = bossTransform.GetComponent<EnemyBot>();
                                         }
 
-                                        bossNameUI = transform.GetComponentInChildren<BossNameUI>(true);
+                                        bossNameUI = bossTransform.GetComponentInChildren<BossNameUI>(true);
 
                                         if (questController)
                                         {
@@ -583,7 +583,7 @@ public class BotsController : MonoBehaviour
                                                 // taken before this boss is killed.
                                                 BossCloudData bossStats = statsLoader.bossesStats[questController.BossKills <
                                                 statsLoader.bossesStats.Count ? questController.BossKills : statsLoader.bossesStats.Count - 1];
-                                                BotStatManager botStatManager = transform.GetComponent<BotStatManager>();
+                                                BotStatManager botStatManager = bossTransform.GetComponent<BotStatManager>();
                                                 if (botStatManager != null)
                                                 {
                                                     // The three boss damages go with stamina costs 20,

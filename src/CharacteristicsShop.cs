@@ -75,53 +75,53 @@ public class CharacteristicsShop : Shop
 
 	public override void Init()
 	{
-		CharacteristicsCloudData[] array = LANRIDORCloud.ReadSheet<CharacteristicsCloudData>(GBNHZinit.CloudBalanceId, sheetName);
-		if (array != null && array.Length > 0)
+		CharacteristicsCloudData[] characteristicsList = LANRIDORCloud.ReadSheet<CharacteristicsCloudData>(GBNHZinit.CloudBalanceId, sheetName);
+		if (characteristicsList != null && characteristicsList.Length > 0)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < characteristicsList.Length; i++)
 			{
 				Characteristics characteristics = new Characteristics();
-				characteristics.name = array[i].name;
+				characteristics.name = characteristicsList[i].name;
 				// Keys normalise spaces and hyphens to underscores, e.g. "Fire Rate" becomes
 				// "Fire_Rate"; duplicates after normalising throw.
-				string item = characteristics.name.Replace(" ", "_").Replace("-", "_").Trim();
-				characteristics.baseValue = array[i].baseValue;
+				string key = characteristics.name.Replace(" ", "_").Replace("-", "_").Trim();
+				characteristics.baseValue = characteristicsList[i].baseValue;
 				characteristics.values = new int[10]
 				{
-					array[i].value1,
-					array[i].value2,
-					array[i].value3,
-					array[i].value4,
-					array[i].value5,
-					array[i].value6,
-					array[i].value7,
-					array[i].value8,
-					array[i].value9,
-					array[i].value10
+					characteristicsList[i].value1,
+					characteristicsList[i].value2,
+					characteristicsList[i].value3,
+					characteristicsList[i].value4,
+					characteristicsList[i].value5,
+					characteristicsList[i].value6,
+					characteristicsList[i].value7,
+					characteristicsList[i].value8,
+					characteristicsList[i].value9,
+					characteristicsList[i].value10
 				};
-				charaDict.Add(item, characteristics);
+				charaDict.Add(key, characteristics);
 			}
 		}
-		CharacteristicsPricesCloudData[] array2 = LANRIDORCloud.ReadSheet<CharacteristicsPricesCloudData>(GBNHZinit.CloudBalanceId, sheetCharacteristicsPricesName);
-		if (array2 != null && array2.Length > 0)
+		CharacteristicsPricesCloudData[] pricesList = LANRIDORCloud.ReadSheet<CharacteristicsPricesCloudData>(GBNHZinit.CloudBalanceId, sheetCharacteristicsPricesName);
+		if (pricesList != null && pricesList.Length > 0)
 		{
-			for (int j = 0; j < array2.Length; j++)
+			for (int j = 0; j < pricesList.Length; j++)
 			{
-				string key = array2[j].name.Replace(" ", "_").Replace("-", "_").Trim();
+				string key = pricesList[j].name.Replace(" ", "_").Replace("-", "_").Trim();
 				// Every price row needs a matching value row under the same normalised key, or the
 				// lookup throws.
 				charaDict[key].prices = new int[10]
 				{
-					array2[j].price1,
-					array2[j].price2,
-					array2[j].price3,
-					array2[j].price4,
-					array2[j].price5,
-					array2[j].price6,
-					array2[j].price7,
-					array2[j].price8,
-					array2[j].price9,
-					array2[j].price10
+					pricesList[j].price1,
+					pricesList[j].price2,
+					pricesList[j].price3,
+					pricesList[j].price4,
+					pricesList[j].price5,
+					pricesList[j].price6,
+					pricesList[j].price7,
+					pricesList[j].price8,
+					pricesList[j].price9,
+					pricesList[j].price10
 				};
 				if (SaveManager.Instance != null)
 				{
@@ -136,10 +136,10 @@ public class CharacteristicsShop : Shop
 			{
 				continue;
 			}
-			string text = AbilityShopItems[k].abilityTypeName.Replace(" ", "_").Replace("-", "_").Trim();
-			if (charaDict.ContainsKey(text))
+			string key = AbilityShopItems[k].abilityTypeName.Replace(" ", "_").Replace("-", "_").Trim();
+			if (charaDict.ContainsKey(key))
 			{
-				AbilityShopItems[k].SetAbility(charaDict[text].prices, charaDict[text].level);
+				AbilityShopItems[k].SetAbility(charaDict[key].prices, charaDict[key].level);
 				AbilityShopItems[k].UpgradeEvent += CheckUpgrade;
 			}
 		}

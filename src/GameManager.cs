@@ -170,21 +170,19 @@ public class GameManager : MonoBehaviour
 	public void SetGameState(MenuState _state)
 	{
 		state = _state;
-		for (int count = panels.Count, num = 0; num < count; num++)
+		for (int count = panels.Count, i = 0; i < count; i++)
 		{
-			bool flag = panels[num].state == state;
-			if (flag)
+			if (panels[i].state == state)
 			{
-				currentPanel = panels[num];
+				currentPanel = panels[i];
 				// If two panels share a state, the last one in the list becomes current.
 				continue;
 			}
-			GameObject[] gameObjects = panels[num].gameObjects;
-			foreach (GameObject gameObject in gameObjects)
+			foreach (GameObject panelObject in panels[i].gameObjects)
 			{
-				if (gameObject != null)
+				if (panelObject != null)
 				{
-					gameObject.SetActive(false);
+					panelObject.SetActive(false);
 				}
 			}
 		}
@@ -192,12 +190,11 @@ public class GameManager : MonoBehaviour
 		// time scale applies.
 		if (currentPanel != null)
 		{
-			GameObject[] gameObjects2 = currentPanel.gameObjects;
-			foreach (GameObject gameObject2 in gameObjects2)
+			foreach (GameObject panelObject in currentPanel.gameObjects)
 			{
-				if (gameObject2 != null)
+				if (panelObject != null)
 				{
-					gameObject2.SetActive(true);
+					panelObject.SetActive(true);
 				}
 			}
 			// A panel's timeScale is what pauses play, e.g. 0 on the pause panel.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -18,7 +19,7 @@ public class MenuManager : MonoBehaviour
 	[HideInInspector]
 	public MenuState prevState;
 
-	public System.Collections.Generic.List<Panel> panels;
+	public List<Panel> panels;
 
 	protected Panel currentPanel;
 
@@ -337,31 +338,28 @@ public class MenuManager : MonoBehaviour
 		// the shop opened from the game.
 		prevState = state;
 		state = _state;
-		for (int count = panels.Count, num = 0; num < count; num++)
+		for (int count = panels.Count, i = 0; i < count; i++)
 		{
-			bool flag = panels[num].state == state;
-			if (flag)
+			if (panels[i].state == state)
 			{
-				currentPanel = panels[num];
+				currentPanel = panels[i];
 				continue;
 			}
-			GameObject[] gameObjects = panels[num].gameObjects;
-			foreach (GameObject gameObject in gameObjects)
+			foreach (GameObject panelObject in panels[i].gameObjects)
 			{
-				if (gameObject != null)
+				if (panelObject != null)
 				{
-					gameObject.SetActive(false);
+					panelObject.SetActive(false);
 				}
 			}
 		}
 		if (currentPanel != null)
 		{
-			GameObject[] gameObjects2 = currentPanel.gameObjects;
-			foreach (GameObject gameObject2 in gameObjects2)
+			foreach (GameObject panelObject in currentPanel.gameObjects)
 			{
-				if (gameObject2 != null)
+				if (panelObject != null)
 				{
-					gameObject2.SetActive(true);
+					panelObject.SetActive(true);
 				}
 			}
 			Time.timeScale = currentPanel.timeScale;

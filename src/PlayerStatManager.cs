@@ -14,7 +14,7 @@ public class PlayerStatManager : MonoBehaviour
 
     private int currentPunch = 0;
     private Coroutine pauseCoroutine = null;
-    private List<int> botDamages = new List<int>();
+    private List<int> punchDamages = new List<int>();
     private List<float> staminaPunches = new List<float>();
     private List<vMeleeWeapon> weapons = new List<vMeleeWeapon>();
     /// <summary>
@@ -169,24 +169,24 @@ public class PlayerStatManager : MonoBehaviour
     {
         if (damagesArray.Length > 0)
         {
-            int botDamagesCount = botDamages.Count;
+            int punchDamagesCount = punchDamages.Count;
             int length = damagesArray.Length;
 
             for (int i = 0; i < length; i++)
             {
-                if (i < botDamagesCount)
+                if (i < punchDamagesCount)
                 {
-                    botDamages[i] = (int)(damagesArray[i] + damageBonus);
+                    punchDamages[i] = (int)(damagesArray[i] + damageBonus);
                 }
                 else
                 {
-                    botDamages.Add((int)(damagesArray[i] + damageBonus));
+                    punchDamages.Add((int)(damagesArray[i] + damageBonus));
                 }
             }
 
-            if (botDamagesCount > damagesArray.Length)
+            if (punchDamagesCount > damagesArray.Length)
             {
-                botDamages.RemoveRange(damagesArray.Length, botDamagesCount - damagesArray.Length);
+                punchDamages.RemoveRange(damagesArray.Length, punchDamagesCount - damagesArray.Length);
             }
         }
 
@@ -269,10 +269,10 @@ public class PlayerStatManager : MonoBehaviour
             StopCoroutine(pauseCoroutine);
         }
 
-        currentPunch = ++currentPunch;
+        currentPunch++;
 
         // With an empty damage list the index stays at 0.
-        if (currentPunch >= botDamages.Count)
+        if (currentPunch >= punchDamages.Count)
         {
             currentPunch = 0;
         }
@@ -300,7 +300,7 @@ public class PlayerStatManager : MonoBehaviour
             for (int i = 0; i < weaponsCount; i++)
             {
                 // If the index is past a list, damage falls back to 5 and stamina cost to 10.
-                weapons[i].damage.damageValue = currentPunch >= botDamages.Count ? 5 : botDamages[currentPunch];
+                weapons[i].damage.damageValue = currentPunch >= punchDamages.Count ? 5 : punchDamages[currentPunch];
                 weapons[i].staminaCost = (currentPunch >= staminaPunches.Count) ? 10f : staminaPunches[currentPunch];
             }
         }
@@ -308,7 +308,7 @@ public class PlayerStatManager : MonoBehaviour
         {
             // With no attack weapons, the manager's default damage and stamina cost take the
             // current punch values.
-            playerMeleeManager.defaultDamage.damageValue = botDamages[currentPunch];
+            playerMeleeManager.defaultDamage.damageValue = punchDamages[currentPunch];
             playerMeleeManager.defaultStaminaCost = staminaPunches[currentPunch];
         }
     }

@@ -50,30 +50,30 @@ public class ShopControllerNew : MonoBehaviour
 
 	public void OpenShop()
 	{
-		bool flag = false;
-		int num = shopButtons.buttons.Length;
+		bool openedFromGame = false;
+		int buttonsCount = shopButtons.buttons.Length;
 		if (MenuManager.Instance)
 		{
 			// True when the shop was entered from gameplay.
-			flag = (MenuManager.Instance.prevState == MenuState.Game);
-			for (int i = 0; i < num; i++)
+			openedFromGame = (MenuManager.Instance.prevState == MenuState.Game);
+			for (int i = 0; i < buttonsCount; i++)
 			{
 				ShopPanelMode panelMode = shopsDictionary[shopButtons.buttons[i].shopType].panelMode;
 				// Hides OnlyGame tabs when opened from the menu and OnlyMenu tabs when opened from
 				// the game; every tab needs a registered shop or the lookup throws.
-				bool active = (panelMode == ShopPanelMode.OnlyGame && !flag) || (panelMode == ShopPanelMode.OnlyMenu && flag);
-				shopButtons.buttons[i].gameObject.SetActive(!active);
+				bool hidden = (panelMode == ShopPanelMode.OnlyGame && !openedFromGame) || (panelMode == ShopPanelMode.OnlyMenu && openedFromGame);
+				shopButtons.buttons[i].gameObject.SetActive(!hidden);
 			}
 		}
 		for (int j = 0; j < GamePanelButtons.Length; j++)
 		{
-			GamePanelButtons[j].SetActive(flag);
+			GamePanelButtons[j].SetActive(openedFromGame);
 		}
 		for (int k = 0; k < DownPanelButtons.Length; k++)
 		{
-			DownPanelButtons[k].SetActive(!flag);
+			DownPanelButtons[k].SetActive(!openedFromGame);
 		}
-		if (shopButtons && num > 0)
+		if (shopButtons && buttonsCount > 0)
 		{
 			// Always selects the first tab on open, even if that tab was just hidden.
 			shopButtons.buttons[0].SetSpriteOn();
@@ -96,11 +96,11 @@ public class ShopControllerNew : MonoBehaviour
 			currentShop = shopsDictionary[type];
 			currentShop.OpenShop();
 			// Only the chosen shop stays open; all others are closed.
-			foreach (Shop value in shopsDictionary.Values)
+			foreach (Shop shop in shopsDictionary.Values)
 			{
-				if (value.shopType != type)
+				if (shop.shopType != type)
 				{
-					value.CloseShop();
+					shop.CloseShop();
 				}
 			}
 		}

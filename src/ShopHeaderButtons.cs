@@ -24,8 +24,7 @@ public class ShopHeaderButtons : MonoBehaviour
 			if (buttons.Length > 0)
 			{
 				isInited = true;
-				ShopButton[] array = buttons;
-				foreach (ShopButton shopButton in array)
+				foreach (ShopButton shopButton in buttons)
 				{
 					if (shopButton)
 					{
@@ -44,8 +43,7 @@ public class ShopHeaderButtons : MonoBehaviour
 			{
 				setShopAction(btn.shopType);
 			}
-			ShopButton[] array = buttons;
-			foreach (ShopButton shopButton in array)
+			foreach (ShopButton shopButton in buttons)
 			{
 				if (shopButton && !shopButton.Equals(btn))
 				{

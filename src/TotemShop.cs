@@ -69,9 +69,9 @@ public class TotemShop : Shop {
         // run down while the shop was closed.
         for (int i = 0; i < keys.Length; i++) {
             if (totemsButtonDict.ContainsKey(keys[i])) {
-                bool b1 = SaveManager.Instance.saveCell.TOTEMS [totemsSaveCellDict [keys [i]]].time > 0;
-                totemsButtonDict[keys[i]].SetActiveTotem(b1);
-                if (b1) {
+                bool isActive = SaveManager.Instance.saveCell.TOTEMS [totemsSaveCellDict [keys [i]]].time > 0;
+                totemsButtonDict[keys[i]].SetActiveTotem(isActive);
+                if (isActive) {
                     totemsButtonDict [keys [i]].SetAmount (SaveManager.Instance.saveCell.TOTEMS [totemsSaveCellDict [keys [i]]].time / SaveManager.Instance.saveCell.TOTEMS [totemsSaveCellDict [keys [i]]].maxTime);
                 }
             }
